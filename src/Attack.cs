@@ -50,11 +50,13 @@ public class Attack : EnemyPawnBaseState
             {
                 EnemyPawn.target = EnemyPawn.capitaines[0];
                 StateMachine.ChangeState(new Panic(5f));
+                return;
             }
             else
             {
                 EnemyPawn.target = EnemyPawn.gameObject;
                 StateMachine.ChangeState(new Panic(10f, true));
+                return;
             }
         }
 

@@ -73,6 +73,7 @@ public class EnemyPawn : MonoBehaviour
             if (Vector3.Distance(transform.position, c.transform.position) < nearestDistance)
             {
                 target = c;
+                nearestDistance = Vector3.Distance(transform.position, c.transform.position);
             }
         }
         // States are compared by type name. When its captain is chasing and this pawn is

@@ -11,6 +11,7 @@ public class JoinGameController : MonoBehaviour
     {
         // Static, so the typed address outlives a scene change.
         ipAddress = ipAddressInputField.text;
+        SceneLoaderJoin.ip_input = ipAddress;
 
     }
 }

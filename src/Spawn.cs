@@ -43,6 +43,7 @@ public class Spawn : MonoBehaviour
     void StartNextWave()
     {
         currentWave += 1;
+        _gameState.ChangeState(new GameState.Wave());
 
         StartCoroutine(SpawnWave());
     }

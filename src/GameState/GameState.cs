@@ -29,6 +29,8 @@ namespace GameState
 
         private Searching searchingState;
         [SerializeField] private GameObject searchingTextObject;
+        [SerializeField] private GameObject pauseTextObject;
+        private PauseController pauseController;
         [SerializeField] private GameObject playerPrefab;
         private NetworkObject _networkObject;
         private int _deadPlayers = 0;
@@ -71,6 +73,7 @@ namespace GameState
         {
             _networkObject = GetComponent<NetworkObject>();
             searchingState = new(searchingTextObject);
+            pauseController = new(pauseTextObject);
 
             ChangeState(searchingState);
         }
@@ -84,6 +87,7 @@ namespace GameState
         protected override void Update()
         {
             base.Update();
+            if (Input.GetKeyDown(KeyCode.Escape)) pauseController.Toggle();
             if (!IsServer) return;
             // Server only. Zero deaths never ends the match, even with zero clients; "is not
             // Loose" stops re-entering every frame once lost.
