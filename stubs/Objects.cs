@@ -28,26 +28,22 @@ namespace UnityEngine
         public override bool Equals(object o) => ReferenceEquals(this, o);
         public override int GetHashCode() => id;
 
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            var source = original as GameObject ?? ((Component)(Object)original).gameObject;
-            var map = new Dictionary<Object, Object>();
-            var clone = CloneTree(source, map);
-            clone.name = source.name + "(Clone)";
-            CopyFields(map);
-            Engine.MakeLive(clone);
-            return (T)map[original];
-        }
+        public static T Instantiate<T>(T original) where T : Object => Clone(original, null, Quaternion.identity);
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Clone(original, position, rotation);
+
+        private static T Clone<T>(T original, Vector3? position, Quaternion rotation) where T : Object
         {
-            // Placed by the caller's values before Awake runs, as the engine does.
             var source = original as GameObject ?? ((Component)(Object)original).gameObject;
             var map = new Dictionary<Object, Object>();
             var clone = CloneTree(source, map);
             clone.name = source.name + "(Clone)";
-            clone.transform.position = position;
-            clone.transform.rotation = rotation;
+            if (position.HasValue)
+            {
+                // Placed before Awake runs, as the engine does.
+                clone.transform.position = position.Value;
+                clone.transform.rotation = rotation;
+            }
             CopyFields(map);
             Engine.MakeLive(clone);
             return (T)map[original];
@@ -117,7 +113,10 @@ namespace UnityEngine
             return value;
         }
 
-        public static void Destroy(Object obj)
+        /// <summary>
+        /// The object goes at the end of the frame.
+        /// </summary>
+        public static void Destroy(GameObject obj)
         {
             Engine.destroyQueue.Add(obj);
         }

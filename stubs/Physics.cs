@@ -63,7 +63,7 @@ namespace UnityEngine
 
     public class Rigidbody : Component
     {
-        public float mass = 1;
+        internal float mass = 1;
         internal Vector3 velocity;
 
         /// <summary>
