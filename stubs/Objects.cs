@@ -228,12 +228,11 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time)
         {
-            var owner = this;
             StartCoroutine(Later());
             IEnumerator Later()
             {
                 yield return new WaitForSeconds(time);
-                Engine.Send(owner, methodName);
+                Engine.Send(this, methodName);
             }
         }
 
@@ -321,9 +320,14 @@ namespace UnityEngine
 
         internal Vector3 lossyScale => parent == null ? localScale : Vector3.Scale(parent.lossyScale, localScale);
 
+        /// <summary>
+        /// A point given in this transform's space, in world space.
+        /// </summary>
+        internal Vector3 TransformPoint(Vector3 point) => position + rotation * Vector3.Scale(lossyScale, point);
+
         public Vector3 position
         {
-            get => parent == null ? localPosition : parent.position + parent.rotation * Vector3.Scale(parent.lossyScale, localPosition);
+            get => parent == null ? localPosition : parent.TransformPoint(localPosition);
             set
             {
                 if (parent == null)

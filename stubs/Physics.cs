@@ -18,7 +18,7 @@ namespace UnityEngine
         public Vector3 center;
         public float radius = 0.5f;
 
-        internal Vector3 worldCenter => transform.position + transform.rotation * Vector3.Scale(transform.lossyScale, center);
+        internal Vector3 worldCenter => transform.TransformPoint(center);
 
         // The largest of the world scale's axes sets the radius, as the engine does for a sphere.
         internal float worldRadius

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using TMPro;
 using UnityEngine;
 using Xunit;
@@ -103,10 +104,11 @@ public class MenuTests : World
         Engine.Run(1.1f);
         Assert.Equal(new Vector3(0, 0, 1), aim.transform.forward);
         Assert.Null(mark.transform.Find("Surpris(Clone)"));
+        bool Printing() => new[] { "printer_spawn", "printer_bite", "printer_rotate" }.Any(printer.GetCurrentAnimatorStateInfo(0).IsName);
         Engine.Run(8.8f);
-        Assert.False(printer.GetCurrentAnimatorStateInfo(0).IsName("printer_spawn") || printer.GetCurrentAnimatorStateInfo(0).IsName("printer_bite") || printer.GetCurrentAnimatorStateInfo(0).IsName("printer_rotate"));
+        Assert.False(Printing());
         Engine.Run(0.2f);
-        Assert.True(printer.GetCurrentAnimatorStateInfo(0).IsName("printer_spawn") || printer.GetCurrentAnimatorStateInfo(0).IsName("printer_bite") || printer.GetCurrentAnimatorStateInfo(0).IsName("printer_rotate"));
+        Assert.True(Printing());
     }
 
     [Fact]
