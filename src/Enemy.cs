@@ -183,8 +183,9 @@ public class Enemy : MonoBehaviour
         if (hitCount == 0)
             return true;
 
-        // Only the first array entry decides: a Player tag means visible, and any other tag means
-        // blocked.
+        // The hits come unsorted, so they are sorted by distance and the nearest decides: a Player
+        // tag means visible, and any other tag means blocked.
+        Array.Sort(hits, 0, hitCount, Comparer<RaycastHit>.Create((a, b) => a.distance.CompareTo(b.distance)));
         foreach(var hit in hits)
         {
             if (hit.transform.gameObject.tag == "Player")

@@ -8,6 +8,7 @@ public class EnemyHealth : MonoBehaviour
     public float damageAmount = 1f; 
 
     public GameObject replacementPrefab; 
+    private bool dead;
 
     void Start()
     {
@@ -30,6 +31,9 @@ public class EnemyHealth : MonoBehaviour
 
     void Die()
     {
+        // Destroy waits for the end of the frame, so a later hit in that frame must not die again.
+        if (dead) return;
+        dead = true;
         if (replacementPrefab != null)
         {
             // The replacement spawns yOffSet above the enemy and keeps its rotation.

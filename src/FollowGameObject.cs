@@ -64,10 +64,13 @@ public class FollowGameObject : EnemyBaseState
                 stats.TakeDamage(10);
                 animation.Play("Attack");
             }
+            else
+            {
+                animation.Play("Walk");
+            }
             
             attackDelai = 0;
             canAttack = false;
-            animation.Play("Walk");
         }
     }
 }

@@ -11,9 +11,8 @@ public class SceneLoaderJoin : MonoBehaviour
 
     public void LoadScene()
     {
-        // Only the first press reads ipTxt. Later presses keep that first static address.
-        if (ip_input == null)
-            ip_input = ipTxt.text;
+        // Each press reads ipTxt, so a join uses the address typed last.
+        ip_input = ipTxt.text;
 
         isClient = true;
         SceneManager.LoadScene("Base-abaalba");

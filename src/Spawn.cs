@@ -105,6 +105,6 @@ public class Spawn : MonoBehaviour
         inCooldown = false;
         // The count grows before the wave spawns.
         currentZombiePerWave += 1;
-        StartNextWave();
+        if (currentWave < maxWave) StartNextWave();
     }
 }

@@ -24,7 +24,7 @@ public class SurpriseMark : MonoBehaviour
     {
         GameObject surprise = Instantiate(Resources.Load<GameObject>("Prefab/Ennemis/Surpris"));
         surprise.transform.parent = parent;
-        surprise.transform.localPosition = new Vector3(0, parent.position.y + height, 0);
+        surprise.transform.localPosition = new Vector3(0, height, 0);
         surprise.transform.localScale = scale;
         // This is set before the new object's Start runs, so DestroySelf waits delai rather than
         // 2.

@@ -61,7 +61,11 @@ namespace Unity.Netcode
         public bool IsSpawned { get; private set; }
         public NetworkManager NetworkManager => NetworkManager.Singleton;
 
-        public void Spawn() => IsSpawned = true;
+        public void Spawn()
+        {
+            if (!NetworkManager.IsServer) throw new System.InvalidOperationException("Only the server spawns network objects.");
+            IsSpawned = true;
+        }
 
         public void Despawn()
         {

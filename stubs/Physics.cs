@@ -54,6 +54,7 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Transform transform { get; internal set; }
+        public float distance { get; internal set; }
     }
 
     public class Collision
@@ -82,10 +83,10 @@ namespace UnityEngine
         private static IEnumerable<SphereCollider> Spheres() => Engine.live.OfType<SphereCollider>().Where(c => c.enabled);
 
         /// <summary>
-        /// Solid colliders along the ray, nearest first; a collider that the ray starts inside is
-        /// not hit.
+        /// Solid colliders along the ray in the scene's order, not by distance; a collider that the
+        /// ray starts inside is not hit.
         /// </summary>
-        private static List<SphereCollider> Cast(Ray ray, float maxDistance)
+        private static List<(SphereCollider collider, float distance)> Cast(Ray ray, float maxDistance)
         {
             var hits = new List<(SphereCollider collider, float distance)>();
             foreach (var c in Spheres().Where(c => !c.isTrigger))
@@ -97,14 +98,14 @@ namespace UnityEngine
                 float t = -b - (float)Math.Sqrt(disc);
                 if (t >= 0 && t <= maxDistance) hits.Add((c, t));
             }
-            return hits.OrderBy(h => h.distance).Select(h => h.collider).ToList();
+            return hits;
         }
 
         public static int RaycastNonAlloc(Ray ray, RaycastHit[] results, float maxDistance)
         {
             var hits = Cast(ray, maxDistance);
             int count = Math.Min(hits.Count, results.Length);
-            for (int i = 0; i < count; i++) results[i] = new RaycastHit { transform = hits[i].transform };
+            for (int i = 0; i < count; i++) results[i] = new RaycastHit { transform = hits[i].collider.transform, distance = hits[i].distance };
             return count;
         }
 
@@ -144,7 +145,7 @@ namespace UnityEngine
             // A playing particle system hits the first solid collider within 10 units ahead.
             foreach (var particles in components.OfType<ParticleSystem>().Where(p => p.isPlaying && !p.destroyed))
             {
-                var hit = Cast(new Ray(particles.transform.position, particles.transform.forward), 10).FirstOrDefault();
+                var hit = Cast(new Ray(particles.transform.position, particles.transform.forward), 10).OrderBy(h => h.distance).FirstOrDefault().collider;
                 if (hit != null) Tell(hit.gameObject, "OnParticleCollision", particles.gameObject);
             }
         }

@@ -68,6 +68,7 @@ public class EnemyTests : World
         Engine.Run(3);
         float health = player.GetComponent<PlayerStats>().health;
         Assert.True(health < 100 && health % 10 == 0);
+        Assert.True(guard.transform.Find("zombie").GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Attack"));
     }
 
     [Fact]

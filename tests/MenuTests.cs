@@ -93,7 +93,7 @@ public class MenuTests : World
         Engine.Frame(Frame);
         Assert.False(trap.enabled);
         Assert.Equal(new Vector3(-1, 0, 0), aim.transform.forward);
-        Assert.Equal(new Vector3(0, 4.5f, 0), mark.transform.Find("Surpris(Clone)").position);
+        Assert.Equal(new Vector3(0, 2.5f, 0), mark.transform.Find("Surpris(Clone)").position);
 
         trappe.Animate();
         Assert.True(trap.enabled);

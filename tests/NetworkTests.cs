@@ -37,20 +37,21 @@ public class NetworkTests : World
     }
 
     [Fact]
-    public void JoinConnectsToTheFirstTypedAddress()
+    public void JoinConnectsToTheLastTypedAddressWithoutSpawningAPlayer()
     {
         var typed = Add<TMP_InputField>();
         var join = Add<SceneLoaderJoin>();
         Engine.Set(join, "ipTxt", typed);
-        typed.text = "127.0.0.1";
-        join.LoadScene();
         typed.text = "localhost";
+        join.LoadScene();
+        typed.text = "127.0.0.1";
         join.LoadScene();
         Engine.Run(0.1f);
         Assert.Equal("Base-abaalba", Scene);
         Assert.True(Network.IsClient);
         Assert.False(Network.IsServer);
         Assert.Equal("127.0.0.1", Network.GetComponent<UnityTransport>().ConnectionData.Address);
+        Assert.Empty(GameObject.FindGameObjectsWithTag("Player"));
     }
 
     [Fact]

@@ -63,7 +63,9 @@ namespace GameState
                 var m = NetworkManager.Singleton;
                 return m.IsClient || m.IsHost;
             });
-            // Every instance that reaches here spawns one player at the same point and facing.
+            // Only the server may spawn; each server instance spawns one player at the same point and
+            // facing.
+            if (!NetworkManager.Singleton.IsServer) yield break;
             var go = Instantiate(playerPrefab, spawnPosition, spawnRotation);
             var netObj = go.GetComponent<NetworkObject>();
             netObj.Spawn();
