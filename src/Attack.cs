@@ -21,13 +21,13 @@ public class Attack : EnemyPawnBaseState
         {
             float distanceFromNearest = Vector3.Distance(EnemyPawn.transform.position, Enemy.players[0].transform.position);
             nearestPlayer = Enemy.players[0];
-            foreach (GameObject Gj in Enemy.players)
+            foreach (GameObject player in Enemy.players)
             {
-                float distance = Vector3.Distance(EnemyPawn.transform.position, Gj.transform.position);
+                float distance = Vector3.Distance(EnemyPawn.transform.position, player.transform.position);
                 if (distance < distanceFromNearest)
                 {
                     distanceFromNearest = distance;
-                    nearestPlayer = Gj;
+                    nearestPlayer = player;
                 }
             }
             stats = nearestPlayer.GetComponent<PlayerStats>();
