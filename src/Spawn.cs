@@ -57,9 +57,7 @@ public class Spawn : MonoBehaviour
 
             Vector3 spawnPosition = new Vector3(transform.position.x + spawnCircle2D.x, transform.position.y, transform.position.z + spawnCircle2D.y);
 
-            GameObject newZombieObject = Instantiate(zombiePrefab, spawnPosition, Quaternion.identity);
-
-            Enemy newZombie = newZombieObject.GetComponent<Enemy>();
+            Instantiate(zombiePrefab, spawnPosition, Quaternion.identity);
 
             yield return new WaitForSeconds(spawnDelay);
         }
